@@ -1,0 +1,80 @@
+/*
+ * Each frame the tower yaws toward the player, pitches its gun to match, and fires a bullet when
+ * the player is within range and the cooldown has elapsed. Start must run first, since it sets up
+ * the hidden aiming cube that Update reads. getShot counts hits down and, at zero, triggers the
+ * explosion, sound, score and removal.
+ */
+using UnityEngine;
+
+public class TowerControl : MonoBehaviour {
+	GameManager manager;
+
+	public GameObject bulletPrefab;
+	GameObject player;
+	GameObject gun;
+	public ParticleSystem explosion;
+	float distance;
+	float treshold;
+	float cooldownTime;
+	float lastShot;
+	public int hp = 3;
+
+	GameObject tmp;
+
+	// Use this for initialization
+	void Start () {
+		manager = GameObject.Find ("ScriptManager").GetComponent<GameManager> ();
+		player = GameObject.FindGameObjectWithTag ("Player");
+		gun = transform.Find ("Tower_Top").FindChild ("Gun").gameObject;
+		tag = "Tower";
+		treshold = manager.towerShootingDistance;
+		cooldownTime = manager.towerCooldownTime;
+		// Starting the timer at spawn makes the first shot wait a full cooldown.
+		lastShot = Time.time;
+
+		// An invisible cube without a collider, placed 0.25 below the tower, only computes the
+		// look-at angles.
+		tmp = GameObject.CreatePrimitive (PrimitiveType.Cube);
+		DestroyImmediate(tmp.renderer);
+		DestroyImmediate(tmp.collider);
+		tmp.name = "towerTargeting";
+		tmp.transform.position = new Vector3 (transform.position.x, transform.position.y - 0.25f, transform.position.z);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		tmp.transform.LookAt (player.transform);
+
+		// Keeping only the yaw turns the base flat, without tilting it.
+		transform.rotation = Quaternion.Euler (0f, tmp.transform.rotation.eulerAngles.y, 0f);
+
+		// The aiming cube's pitch is added to the gun's 90-degree resting tilt.
+		gun.transform.localRotation = Quaternion.Euler (90f + tmp.transform.rotation.eulerAngles.x, 180f, 0f);
+		
+		distance = (transform.position - player.transform.position).magnitude;
+
+		if (distance <= treshold && (Time.time - lastShot) >= cooldownTime) {
+			shootAtPlayer();
+
+		}
+	}
+
+	void shootAtPlayer(){
+		Instantiate (bulletPrefab, transform.position, Quaternion.identity);
+		lastShot = Time.time;
+
+	}
+
+	public void getShot(){
+		hp--;
+		// With hp at 3, the third hit reaches zero, so this branch runs only once.
+		if (hp == 0) {
+			explosion.Play ();
+			AudioBank.instance.PlayClip ("Explosion");
+			PlayerScore.currentPlaythroughScore += 10;
+			Destroy (gameObject);
+		
+		}
+
+	}
+}
