@@ -14,7 +14,6 @@ public class TowerControl : MonoBehaviour {
 	GameObject gun;
 	public ParticleSystem explosion;
 	float distance;
-	float treshold;
 	float cooldownTime;
 	float lastShot;
 	public int hp = 3;
@@ -27,7 +26,6 @@ public class TowerControl : MonoBehaviour {
 		player = GameObject.FindGameObjectWithTag ("Player");
 		gun = transform.Find ("Tower_Top").FindChild ("Gun").gameObject;
 		tag = "Tower";
-		treshold = manager.towerShootingDistance;
 		cooldownTime = manager.towerCooldownTime;
 		// Starting the timer at spawn makes the first shot wait a full cooldown.
 		lastShot = Time.time;
@@ -53,7 +51,7 @@ public class TowerControl : MonoBehaviour {
 		
 		distance = (transform.position - player.transform.position).magnitude;
 
-		if (distance <= treshold && (Time.time - lastShot) >= cooldownTime) {
+		if (distance <= manager.towerShootingDistance && (Time.time - lastShot) >= cooldownTime) {
 			shootAtPlayer();
 
 		}
