@@ -50,8 +50,15 @@ public class GameTests
 	static bool Played(string clip) => Engine.log.Contains("sound " + clip);
 	static bool Drawn(string line) => GUI.drawn.Any(d => d.StartsWith(line));
 
-	static void HighScores(params int[] scores) =>
-		PlayerScore.highScoreList = scores.Select((s, i) => new PlayerScore("ABCDE"[i].ToString(), s)).ToArray();
+	// The Win or Lose screen after a run that scored score, over a saved table of A to E, if given.
+	static void ScoreScreen(string level, int score, params int[] table)
+	{
+		Load(level);
+		if (table.Length > 0)
+			PlayerScore.highScoreList = table.Select((s, i) => new PlayerScore("ABCDE"[i].ToString(), s)).ToArray();
+		PlayerScore.currentPlaythroughScore = score;
+		Frames(1);
+	}
 
 	[Fact]
 	public void TitleScreenPlaysAndAClickLoadsTheLevel()
@@ -281,10 +288,7 @@ public class GameTests
 	[Fact]
 	public void TheLoseScreenRanksATieAboveTheOlderEntryAndTakesAName()
 	{
-		Load("Lose");
-		HighScores(50, 40, 30, 20, 10);
-		PlayerScore.currentPlaythroughScore = 30;
-		Frames(1);
+		ScoreScreen("Lose", 30, 50, 40, 30, 20, 10);
 		Assert.True(Drawn("field Your Name") && Drawn("label 4 C") && Drawn("label 5 D"));
 		Input.inputString = new string('\b', 9) + "Bob";
 		Frames(1);
@@ -298,9 +302,7 @@ public class GameTests
 	[Fact]
 	public void TheWinScreenBlinksAndShowsAnUnplacedScore()
 	{
-		Load("Win");
-		PlayerScore.currentPlaythroughScore = 0;
-		Frames(1);
+		ScoreScreen("Win", 0);
 		Assert.True(Drawn("label Your Score: 0") && Drawn("label 1 Poor Pilot") && Drawn("texture underscoreImg"));
 		Frames(30);
 		Assert.False(Drawn("texture underscoreImg"));
@@ -313,30 +315,22 @@ public class GameTests
 	[Fact]
 	public void RankingOnTheOtherScreens()
 	{
-		Load("Win");
-		HighScores(50, 40, 30, 20, 10);
-		PlayerScore.currentPlaythroughScore = 30;
-		Frames(1);
+		ScoreScreen("Win", 30, 50, 40, 30, 20, 10);
 		Assert.True(Drawn("label 2 B") && Drawn("field Your Name") && Drawn("label 4 C"));
-		Load("Lose");
-		PlayerScore.currentPlaythroughScore = 5;
-		Frames(1);
+		ScoreScreen("Lose", 5);
 		Assert.True(Drawn("label Your Score: 5") && Drawn("label 5 Poor Pilot"));
 	}
 
 	[Fact]
 	public void HighScoresKeepFiveBetweenRuns()
 	{
-		Load("Lose");
-		Assert.All(PlayerScore.highScoreList.Take(5), s => Assert.Equal(("Poor Pilot", 10), (s.playerName, s.playerScore)));
-		PlayerScore.currentPlaythroughScore = 20;
-		Frames(1);
+		ScoreScreen("Lose", 20);
 		Click(100, 200);
 		var restarted = Path.GetTempFileName();
 		File.Copy(PlayerPrefs.path, restarted, true);
 		PlayerPrefs.path = restarted;
 		Assert.Equal(("Anonymous", 20), (PlayerScore.highScoreList[0].playerName, PlayerScore.highScoreList[0].playerScore));
-		Assert.Equal(10, PlayerScore.highScoreList[4].playerScore);
+		Assert.All(PlayerScore.highScoreList.Skip(1).Take(4), s => Assert.Equal(("Poor Pilot", 10), (s.playerName, s.playerScore)));
 		Assert.Null(PlayerPrefs.GetString("hsName5", null));
 	}
 
