@@ -33,6 +33,7 @@ public class Cargo : MonoBehaviour {
 		transform.position = target;
 		isFalling = false;
 		Land();
+		Destroy(gameObject);
 	}
 
 	void Land() {
@@ -42,12 +43,10 @@ public class Cargo : MonoBehaviour {
 			if(!point.hasBeenArmed && new Vector2(offset.x, offset.z).magnitude <= reach) {
 				point.hasBeenArmed = true;
 				GameManager.instance.raiseRebels(amount);
-				Destroy(gameObject);
 				return;
 			}
 		}
 
 		GameManager.instance.raiseGovernment(amount);
-		Destroy(gameObject);
 	}
 }

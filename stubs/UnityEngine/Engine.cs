@@ -111,10 +111,9 @@ namespace UnityEngine
 					now.Add((a, b));
 					if (touching.Contains((a, b)))
 						continue;
-					foreach (var m in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-						m.Send("OnTriggerEnter", b);
-					foreach (var m in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-						m.Send("OnTriggerEnter", a);
+					foreach (var (self, other) in new[] { (a, b), (b, a) })
+						foreach (var m in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+							m.Send("OnTriggerEnter", other);
 				}
 			touching = now;
 		}
