@@ -46,7 +46,7 @@ public class GunControl : MonoBehaviour
 			dragArrow = Vector2.zero;
 			dragArrowObject = Instantiate (arrowObject) as GameObject;
 			FitArrow ();
-		} else if (Input.GetMouseButtonUp (1)) {
+		} else if (Input.GetMouseButtonUp (1) && isDraggingCargo) {
 			var cargoInstance = Instantiate (cargoObject) as GameObject;
 			cargoInstance.transform.position = transform.position;
 			// The arrow sits at 0.4 times the offset from the plane, and the crate aims 0.4 times
@@ -56,7 +56,7 @@ public class GunControl : MonoBehaviour
 			AudioBank.instance.PlayClip ("Parachute");
 			Destroy (dragArrowObject);
 			isDraggingCargo = false;
-		} else if (Input.GetMouseButton (1)) {
+		} else if (Input.GetMouseButton (1) && isDraggingCargo) {
 			// Mouse motion is subtracted, so the arrow points away from the drag direction; the
 			// offset stays within ±16 on x and ±12 on y.
 			dragArrow = new Vector2 (Mathf.Clamp (dragArrow.x - Input.GetAxis ("Mouse X"), -16, 16), Mathf.Clamp (dragArrow.y - Input.GetAxis ("Mouse Y"), -12, 12));

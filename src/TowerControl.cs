@@ -70,6 +70,7 @@ public class TowerControl : MonoBehaviour {
 			explosion.Play ();
 			AudioBank.instance.PlayClip ("Explosion");
 			PlayerScore.currentPlaythroughScore += 10;
+			Destroy (tmp);
 			Destroy (gameObject);
 		
 		}
