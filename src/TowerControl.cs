@@ -18,7 +18,7 @@ public class TowerControl : MonoBehaviour {
 	float lastShot;
 	public int hp = 3;
 
-	GameObject tmp;
+	GameObject aimingCube;
 
 	// Use this for initialization
 	void Start () {
@@ -32,22 +32,22 @@ public class TowerControl : MonoBehaviour {
 
 		// An invisible cube without a collider, placed 0.25 below the tower, only computes the
 		// look-at angles.
-		tmp = GameObject.CreatePrimitive (PrimitiveType.Cube);
-		DestroyImmediate(tmp.renderer);
-		DestroyImmediate(tmp.collider);
-		tmp.name = "towerTargeting";
-		tmp.transform.position = new Vector3 (transform.position.x, transform.position.y - 0.25f, transform.position.z);
+		aimingCube = GameObject.CreatePrimitive (PrimitiveType.Cube);
+		DestroyImmediate(aimingCube.renderer);
+		DestroyImmediate(aimingCube.collider);
+		aimingCube.name = "towerTargeting";
+		aimingCube.transform.position = new Vector3 (transform.position.x, transform.position.y - 0.25f, transform.position.z);
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		tmp.transform.LookAt (player.transform);
+		aimingCube.transform.LookAt (player.transform);
 
 		// Keeping only the yaw turns the base flat, without tilting it.
-		transform.rotation = Quaternion.Euler (0f, tmp.transform.rotation.eulerAngles.y, 0f);
+		transform.rotation = Quaternion.Euler (0f, aimingCube.transform.rotation.eulerAngles.y, 0f);
 
 		// The aiming cube's pitch is added to the gun's 90-degree resting tilt.
-		gun.transform.localRotation = Quaternion.Euler (90f + tmp.transform.rotation.eulerAngles.x, 180f, 0f);
+		gun.transform.localRotation = Quaternion.Euler (90f + aimingCube.transform.rotation.eulerAngles.x, 180f, 0f);
 		
 		distance = (transform.position - player.transform.position).magnitude;
 
@@ -70,7 +70,7 @@ public class TowerControl : MonoBehaviour {
 			explosion.Play ();
 			AudioBank.instance.PlayClip ("Explosion");
 			PlayerScore.currentPlaythroughScore += 10;
-			Destroy (tmp);
+			Destroy (aimingCube);
 			Destroy (gameObject);
 		
 		}
