@@ -117,15 +117,15 @@ public class GameManager : MonoBehaviour {
 	public void checkWin() {
 		
 		// A draw is only logged; nothing else changes.
-		if(neutralScore >= 100) {
+		if(neutralScore >= maxScore) {
 			Debug.LogError("GAME OVER - DRAW");
 		}
 		
-		if(rebelScore >= 100) {
+		if(rebelScore >= maxScore) {
 			WinGame();
 		}
 		
-		if(enemyScore >= 100) {
+		if(enemyScore >= maxScore) {
 			LoseGame();
 		}
 	}
