@@ -258,9 +258,12 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) => int.Parse(GetString(key, defaultValue.ToString()));
 		public static void SetInt(string key, int value) => SetString(key, value.ToString());
 
+		// The score screens save the table on every GUI pass, so the file is written only on a change.
 		public static void SetString(string key, string value)
 		{
-			Prefs()[key] = value;
+			if (Prefs().TryGetValue(key, out var old) && old == value)
+				return;
+			prefs[key] = value;
 			File.WriteAllLines(path, prefs.Select(p => p.Key + "\t" + p.Value));
 		}
 	}
